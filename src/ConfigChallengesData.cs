@@ -1,0 +1,25 @@
+using Script.Customize;
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "ConfigChallengesData", menuName = "ConfigChallengesData")]
+public class ConfigChallengesData : ScriptableObject
+{
+    private const string path = "Database/ConfigChallengesData";
+    private static ConfigChallengesData instance;
+    public ItemChallengesData[] itemChallengesDatas;
+    public ItemChallengesDailyActiveData[] itemChallengesDailyActiveDatas;
+
+    public static ConfigChallengesData Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                // Loads lazily on first access. If no asset exists at this path, the result is
+                // null and every later access tries again.
+                instance = Resources.Load<ConfigChallengesData>(path);
+            }
+            return instance;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Script.Customize;
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "ConfigData", menuName = "ConfigData")]
+public class ConfigData : ScriptableObject
+{
+    private const string path = "Database/ConfigData";
+    private static ConfigData instance;
+    public StarBallData[] StarBallDatas;
+    public MissionBallData[] MissionBallDatas;
+    public VideoBallData[] VideoBallDatas;
+    public ChallengeBallData[] ChallengeBallData;
+    public static ConfigData Instance
+    {
+        get
+        {
+            // Unity's null check also treats a destroyed or unloaded asset as null, so it is
+            // loaded again rather than returned dead.
+            if (instance == null)
+            {
+                instance = Resources.Load<ConfigData>(path);
+            }
+            return instance;
+        }
+    }
+}
