@@ -6,9 +6,15 @@ public class ConfigChallengesData : ScriptableObject
 {
     private const string path = "Database/ConfigChallengesData";
     private static ConfigChallengesData instance;
+    /// <summary>
+    /// Seed values copied into PlayerPrefs once; later edits do not reach existing saves.
+    /// </summary>
     public ItemChallengesData[] itemChallengesDatas;
     public ItemChallengesDailyActiveData[] itemChallengesDailyActiveDatas;
 
+    /// <summary>
+    /// Loaded on first access. Only Init reads it, and only when KEY_CHALLENGES is absent.
+    /// </summary>
     public static ConfigChallengesData Instance
     {
         get

@@ -6,10 +6,17 @@ public class ConfigData : ScriptableObject
 {
     private const string path = "Database/ConfigData";
     private static ConfigData instance;
+    /// <summary>
+    /// First-run defaults only. Live state is read from PlayerPrefs after seeding.
+    /// </summary>
     public StarBallData[] StarBallDatas;
     public MissionBallData[] MissionBallDatas;
     public VideoBallData[] VideoBallDatas;
     public ChallengeBallData[] ChallengeBallData;
+    /// <summary>
+    /// Lazily loaded from Resources; null if the asset is missing, which makes Database seeding
+    /// throw.
+    /// </summary>
     public static ConfigData Instance
     {
         get

@@ -1,6 +1,4 @@
 using UnityEngine;
-using MyLibs.Ads;
-using Script.Crawl.UI;
 using Script;
 using Script.Popup;
 using UnityEngine.UI;
