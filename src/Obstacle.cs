@@ -69,6 +69,10 @@ public class Obstacle : MonoBehaviour
         ResetCollisionPos();
         upbasketRenderer.sprite = originSpriteUp;
         downbasketRenderer.sprite = originSpriteDown;
+        if (star != null)
+        {
+            star = null;
+        }
         // Integer Range gives 0 to 99, so a starPercent of 99 or more always spawns a star, and 0
         // still spawns one when the roll is 0.
         float rd = UnityEngine.Random.Range(0, 100);
@@ -80,10 +84,6 @@ public class Obstacle : MonoBehaviour
             GameController.instance.Stars.Add(star.GetComponent<StarInGame>());
         }
         IsCollision = false;
-        if (star != null)
-        {
-            star = null;
-        }
         basketAnim = GetComponent<IBasketAnimDragMode>();
         if (basketAnim != null)
         {
@@ -166,7 +166,7 @@ public class Obstacle : MonoBehaviour
     {
         // Adds at most maxScale to the net height; scale 3 with maxScale 1 adds 1.
         float a = Mathf.Min(scale, maxScale);
-        Vector3 newScale = new Vector3(netObj.transform.localScale.x, netObj.transform.localScale.x + a, netObj.transform.localScale.z);
+        Vector3 newScale = new Vector3(netObj.transform.localScale.x, netObj.transform.localScale.y + a, netObj.transform.localScale.z);
         netObj.transform.localScale = newScale;
     }
 

@@ -250,10 +250,11 @@ public class SoundManager : MonoBehaviour
     }
     public void Play_Ball_Floor()
     {
-        PlaySound(ev_Border_Ball0);
+        PlaySound(ball_Floor);
     }
     public void Play_Time_Out()
     {
+        PlaySound(time_out);
     }
     /// <summary>
     /// Music starts only when sound is enabled at call time.

@@ -58,7 +58,7 @@ namespace Demo.Scripts
 
 		public override string ToString ()
 		{
-			return "{\"form-data-field1\":\"" +  arg1 +"\",\"form - data - field2\":\"" + arg2 + "\"}";
+			return "{\"form-data-field1\":\"" +  arg1 +"\",\"form-data-field2\":\"" + arg2 + "\"}";
 		}
 	}
 

@@ -1,0 +1,5 @@
+public interface IBasketAnimDragMode
+{
+    void Init();
+    void StopAnim();
+}

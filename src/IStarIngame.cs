@@ -1,0 +1,4 @@
+public interface IStarIngame
+{
+    bool IsCollision();
+}

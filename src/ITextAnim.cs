@@ -1,0 +1,4 @@
+public interface ITextAnim
+{
+    void RunAnim(string text);
+}

@@ -1,0 +1,5 @@
+public interface IUIAnim
+{
+    void RunShowAnim();
+    void RunEndAnim();
+}

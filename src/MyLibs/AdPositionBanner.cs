@@ -1,0 +1,8 @@
+namespace MyLibs
+{
+    public enum AdPositionBanner
+    {
+        TOP,
+        BOTTOM
+    }
+}

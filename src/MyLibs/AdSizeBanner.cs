@@ -1,0 +1,8 @@
+namespace MyLibs
+{
+    public enum AdSizeBanner
+    {
+        BANNER,
+        SMART_BANNER
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// The star a hoop may carry.
+/// </summary>
+public class StarInGame : MonoBehaviour, IStarIngame
+{
+    [SerializeField]
+    private bool isCollision;
+
+    void OnEnable()
+    {
+        // A star taken from the pool has not been hit.
+        isCollision = false;
+    }
+
+    public bool IsCollision()
+    {
+        return isCollision;
+    }
+}
