@@ -22,11 +22,6 @@ public static class Settings
     public static bool VibrationEnabled
     {
         get { return PlayerPrefs.GetInt(KEY_VIBRATION_ENABLED, 1) == 1; }
-        set
-        {
-            PlayerPrefs.SetInt(KEY_VIBRATION_ENABLED, value ? 1 : 0);
-            PlayerPrefs.Save();
-        }
     }
 
     /// <summary>
