@@ -1,6 +1,4 @@
 using Script.Customize;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace Script.Popup.Customize
 {
@@ -8,58 +6,20 @@ namespace Script.Popup.Customize
     /// One video ball in the customize list: locked, it shows the videos watched out of those
     /// needed.
     /// </summary>
-    public class ItemVideoBall : MonoBehaviour
+    public class ItemVideoBall : ItemBall
     {
-        [SerializeField] private Image bgBall;
-        [SerializeField] private Image imageBall;
-        [SerializeField] private GameObject iconLock;
-        [SerializeField] private Text textProcess;
-
         public VideoBallData videoBallData;
-        private IOnItemGrid grid;
-
-        public Image BgBall
-        {
-            get { return bgBall; }
-        }
-
-        /// <summary>
-        /// Index in Database.listVideoBallData.
-        /// </summary>
-        public int Index { get; private set; }
-
-        /// <summary>
-        /// Index in the shared ball list (ConfigCurrentBallData).
-        /// </summary>
-        public int IndexMapWithCurrentBallData { get; private set; }
-
-        public CurrentBallData CurrentBallData { get; private set; }
 
         public void Init(IOnItemGrid grid, VideoBallData videoBallData, int indexBall, CurrentBallData currentBallData, int index)
         {
-            this.grid = grid;
-            IndexMapWithCurrentBallData = indexBall;
-            CurrentBallData = currentBallData;
-            Index = index;
-            imageBall.sprite = currentBallData.sprite;
+            Init(grid, indexBall, currentBallData, index);
             SetVideoBallData(videoBallData);
         }
 
         public void SetVideoBallData(VideoBallData videoBallData)
         {
             this.videoBallData = videoBallData;
-            textProcess.text = videoBallData.currentVideo + "/" + videoBallData.REQUEST_VIDEO;
-        }
-
-        public void OpenBall()
-        {
-            iconLock.SetActive(false);
-            textProcess.gameObject.SetActive(false);
-        }
-
-        public void OnClickItem()
-        {
-            grid.OnClick(gameObject);
+            textInfo.text = videoBallData.currentVideo + "/" + videoBallData.REQUEST_VIDEO;
         }
     }
 }
