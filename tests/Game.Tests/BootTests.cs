@@ -18,5 +18,18 @@ namespace Game.Tests
             Assert.True(PlayerPrefs.HasKey("KEY_STAR_BALL"));
             Assert.True(Active("Canvas/MenuPanel/Title"));
         }
+
+        [Fact]
+        public void LaterStartReloadsSavedListsInsteadOfReseeding()
+        {
+            Load();
+            Database.instance.listStarBallData[5].Open();
+            Database.instance.SaveListStarBallData();
+            PlayerPrefs.SetInt("KEY_INDEX_CURRENT_BALL", 5);
+            Restart();
+            Assert.True(Database.instance.listStarBallData[5].isOpen);
+            Assert.Equal(5, Database.instance.indexCurrentBallActive);
+            Assert.Equal(6, ObjectPoolManager.instance._Pool.Count);
+        }
     }
 }
