@@ -26,7 +26,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public static Camera main => Object.FindObjectOfType<Camera>();
     }
 
     public class Animator : Behaviour
@@ -168,17 +167,12 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float mass = 1f;
-        public float gravityScale = 1f;
-        public bool isKinematic;
 
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
         public void AddForce(Vector2 force, ForceMode2D mode) => velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
     }
 
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger;
-    }
+    public class Collider2D : Behaviour { }
 
     public class Collision2D
     {
