@@ -81,10 +81,15 @@ namespace UniRx
             }
         }
 
-        public IDisposable Schedule(Action action)
+        internal static int Generation => Volatile.Read(ref generation);
+
+        public IDisposable Schedule(Action action) => Schedule(action, Generation);
+
+        // Work of a pipeline subscribed before an Engine.Reset keeps that generation, so it is dropped.
+        internal IDisposable Schedule(Action action, int subscribedGeneration)
         {
             Cancelable handle = new Cancelable();
-            queue.Enqueue((Volatile.Read(ref generation), () =>
+            queue.Enqueue((subscribedGeneration, () =>
             {
                 if (!handle.IsDisposed) action();
             }));
@@ -211,11 +216,14 @@ namespace UniRx
         {
             return Create<T>(observer =>
             {
-                if (scheduler is MainThreadScheduler) MainThreadScheduler.EnsureDispatcher();
+                var main = scheduler as MainThreadScheduler;
+                if (main != null) MainThreadScheduler.EnsureDispatcher();
+                int subscribed = MainThreadScheduler.Generation;
+                Func<Action, IDisposable> post = action => main != null ? main.Schedule(action, subscribed) : scheduler.Schedule(action);
                 return source.Subscribe(new AnonymousObserver<T>(
-                    value => scheduler.Schedule(() => observer.OnNext(value)),
-                    error => scheduler.Schedule(() => observer.OnError(error)),
-                    () => scheduler.Schedule(observer.OnCompleted)));
+                    value => post(() => observer.OnNext(value)),
+                    error => post(() => observer.OnError(error)),
+                    () => post(observer.OnCompleted)));
             });
         }
     }

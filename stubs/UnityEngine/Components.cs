@@ -96,7 +96,7 @@ namespace UnityEngine
         {
             string clipName = clip ? clip.name : "(none)";
             played.Add(clipName);
-            Console.WriteLine("[Sound] " + clipName + " x" + volumeScale.ToString("0.##"));
+            Console.WriteLine("[Sound] " + clipName + " x" + volumeScale.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
         }
         public void Play()
         {
