@@ -63,30 +63,26 @@ public class Menu : MonoBehaviour
 
     public void OnClickTapMode()
     {
-        if (isStarting)
-        {
-            return;
-        }
-        isStarting = true;
-        MyFirebase.instance.SendLogEvent(MyFirebase.START_TAB_MODE);
-        SoundManager.instance.StopBackgroundMenu();
-        tittle.GetComponent<IUIAnim>().RunEndAnim();
-        tapModeButtomAnim.RunEndAnim();
-        ballUIAnim.RunEndAnim();
-        bottomBanner.RunEndAnim();
+        EndMenu(MyFirebase.START_TAB_MODE, tapModeButtomAnim.RunEndAnim);
     }
 
     public void OnClickDragMode()
+    {
+        EndMenu(MyFirebase.START_DRAG_MODE, dragModeButtomAnim.RunEndAnim);
+    }
+
+    // Logs the chosen mode and runs the end animations; the mode button's end starts the round.
+    private void EndMenu(string modeEvent, Action runModeEndAnim)
     {
         if (isStarting)
         {
             return;
         }
         isStarting = true;
-        MyFirebase.instance.SendLogEvent(MyFirebase.START_DRAG_MODE);
+        MyFirebase.instance.SendLogEvent(modeEvent);
         SoundManager.instance.StopBackgroundMenu();
         tittle.GetComponent<IUIAnim>().RunEndAnim();
-        dragModeButtomAnim.RunEndAnim();
+        runModeEndAnim();
         ballUIAnim.RunEndAnim();
         bottomBanner.RunEndAnim();
     }
