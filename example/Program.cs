@@ -62,12 +62,12 @@ namespace Example
             }
         }
 
-        // Every active text, button and pooled object, by path.
+        // Every active, enabled text, every active button and pooled object, by path.
         static void Show(Transform t, string path)
         {
             if (!t.gameObject.activeInHierarchy) return;
             var text = t.GetComponent<Text>();
-            if (text != null && text.text.Length > 0) Console.WriteLine(path + ": " + text.text);
+            if (text != null && text.enabled && text.text.Length > 0) Console.WriteLine(path + ": " + text.text);
             if (t.parent != null && t.parent.GetComponent<Pool>() != null) Console.WriteLine(path + " at " + t.position);
             var button = t.GetComponent<Button>();
             if (button != null) Console.WriteLine(path + " [button" + (button.interactable ? "" : ", not interactable") + "]");

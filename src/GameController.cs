@@ -60,6 +60,7 @@ public class GameController : MonoBehaviour
     {
         ObjectPoolManager.instance.DeSpawnAllButIgnoreParticleAndStar();
         Main.instance.GameState = GameState.PLAYING;
+        Menu.instance.topbanner.starTextIngame.text = Star.ToString();
         spawner.OnResetGame();
     }
 }

@@ -47,8 +47,9 @@ public class GameOver : IFrame, MyLibs.IOVideoManageAdsGame
 
         scoreText.text = data.score;
         bestScoreText.text = data.bestScore;
-        // The bonus button reflects video readiness only at the moment the screen is shown.
-        if (ManageAdsGame.instance.IsVideoReady())
+        // The bonus button reflects video readiness and the wait after the last bonus video only at
+        // the moment the screen is shown.
+        if (ManageAdsGame.instance.IsVideoReady() && Script.TimeVideoAds.instance.IsShowButtonWatchVideo())
         {
             SetActiveButtonWatchVideo(true);
         }

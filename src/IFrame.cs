@@ -15,7 +15,6 @@ public class IFrame : MonoBehaviour
 
 		if (animated)
 		{
-			// AnimateShow never invokes its callback, so an animated Show never calls OnShown.
 			StartCoroutine(AnimateShow(0.5f, () => {
 				if (Listener != null)
 				{
@@ -102,7 +101,11 @@ public class IFrame : MonoBehaviour
 
 	private IEnumerator AnimateShow(float duration, UnityAction listener)
 	{
-		yield return null;
+		yield return new WaitForSeconds(duration);
+		if (listener != null)
+		{
+			listener.Invoke();
+		}
 	}
 
 	private IEnumerator AnimateDismiss(float duration, UnityAction listener)

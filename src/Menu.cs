@@ -38,9 +38,6 @@ public class Menu : MonoBehaviour
     /// </summary>
     [SerializeField] private GameObject ballParticle;
 
-    // Set by the first mode tap, so a second tap cannot start a second round.
-    private bool isStarting;
-
     private void Awake()
     {
         instance = this;
@@ -53,8 +50,8 @@ public class Menu : MonoBehaviour
 
     public void ShowMenu()
     {
-        isStarting = false;
         menu.SetActive(true);
+        topbanner.starTextMenu.text = GameController.instance.Star.ToString();
         // GAMEPLAY means "in the menu" (particleAttractorLinear reads it so).
         Main.instance.GameState = GameState.GAMEPLAY;
         tittle.GetComponent<IUIAnim>().RunShowAnim();
@@ -74,11 +71,6 @@ public class Menu : MonoBehaviour
     // Logs the chosen mode and runs the end animations; the mode button's end starts the round.
     private void EndMenu(string modeEvent, Action runModeEndAnim)
     {
-        if (isStarting)
-        {
-            return;
-        }
-        isStarting = true;
         MyFirebase.instance.SendLogEvent(modeEvent);
         SoundManager.instance.StopBackgroundMenu();
         tittle.GetComponent<IUIAnim>().RunEndAnim();

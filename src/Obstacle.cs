@@ -73,10 +73,10 @@ public class Obstacle : MonoBehaviour
         {
             star = null;
         }
-        // Integer Range gives 0 to 99, so a starPercent of 99 or more always spawns a star, and 0
-        // still spawns one when the roll is 0.
+        // Integer Range gives 0 to 99, so a starPercent of 100 or more always spawns a star, and 0
+        // never does.
         float rd = UnityEngine.Random.Range(0, 100);
-        if (rd <= GameConfig.Instance.starPercent)
+        if (rd < GameConfig.Instance.starPercent)
         {
             rd = UnityEngine.Random.Range(0, 100);
             // The star is parented to the hoop so it moves with it.

@@ -14,6 +14,12 @@ public class StarInGame : MonoBehaviour, IStarIngame
         isCollision = false;
     }
 
+    // The ball entering the star's trigger takes it.
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        isCollision = true;
+    }
+
     public bool IsCollision()
     {
         return isCollision;

@@ -26,7 +26,9 @@ namespace Game.Tests
             Database.instance.listStarBallData[5].Open();
             Database.instance.SaveListStarBallData();
             PlayerPrefs.SetInt("KEY_INDEX_CURRENT_BALL", 5);
+            PlayerPrefs.SetInt("STAR", 120);
             Restart();
+            Assert.Equal("120", TextOf("Canvas/TopBanner/StarMenu"));
             Assert.True(Database.instance.listStarBallData[5].isOpen);
             Assert.Equal(5, Database.instance.indexCurrentBallActive);
             Assert.Equal(6, ObjectPoolManager.instance._Pool.Count);

@@ -28,13 +28,12 @@ namespace Game.Tests
         [Fact]
         public void ScoreMissionOpensItsBallAtTargetWithNewBallPopup()
         {
-            PlayerPrefs.SetInt("KEY_MISSION_BALL_4", 499);
             Load();
-            Db.UpdateScoreMissionBall4(1);
+            Db.UpdateScoreMissionBall4(300);
             Assert.False(Db.listMissionBallData[3].isOpen);
-            Assert.Equal(499, Db.listMissionBallData[3].currentScore);
+            Assert.Equal(300, Db.listMissionBallData[3].currentScore);
             Assert.False(Active(Popup));
-            Db.UpdateScoreMissionBall4(0);
+            Db.UpdateScoreMissionBall4(200);
             Assert.True(Db.listMissionBallData[3].isOpen);
             AssertNewBallPopup(3);
             Assert.Contains("ev_Shop_PopUp_Unlocked_Appear", Get<AudioSource>("SoundManager/Effect").played);
@@ -47,11 +46,11 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("KEY_MISSION_BALL_4", 1999);
             Load();
-            Db.UpdateScoreMissionBall4(1);
+            Db.UpdateScoreMissionBall4(0);
             Assert.True(Db.listMissionBallData[3].isOpen);
             Assert.False(Db.listMissionBallData[7].isOpen);
             Assert.Equal(1999, Db.listMissionBallData[7].currentScore);
-            Db.UpdateScoreMissionBall4(0);
+            Db.UpdateScoreMissionBall4(1);
             Assert.True(Db.listMissionBallData[7].isOpen);
             AssertNewBallPopup(7);
             Db.UpdateScoreMissionBall4(5);

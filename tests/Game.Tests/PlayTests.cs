@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,10 +38,12 @@ namespace Game.Tests
         [Fact]
         public void TapModeStartsRoundWithBallAndBasketOnJumpSide()
         {
+            PlayerPrefs.SetInt("STAR", 7);
             Intro();
             Tap("Canvas/MenuPanel/TapMode");
             Run(0.5f);
             Assert.Equal(GameState.PLAYING, Main.instance.GameState);
+            Assert.Equal("7", TextOf("Canvas/TopBanner/StarIngame"));
             Assert.Equal(new Vector3(0, 3, 0), Assert.Single(InUse("Ball")).transform.position);
             Assert.Equal(-1.5f, Assert.Single(InUse("Basket", 0)).transform.position.x, 3);
             Assert.Empty(InUse("Basket", 1));
@@ -117,12 +118,13 @@ namespace Game.Tests
             Assert.True(star.activeSelf);
             hoop = Hoop(100);
             var hit = InUse("Star")[1];
-            typeof(StarInGame).GetField("isCollision", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hit.GetComponent<StarInGame>(), true);
+            hit.SendMessage("OnTriggerEnter2D", new GameObject("Ball").AddComponent<Collider2D>());
             hoop.DespawnStar();
             Assert.Null(hit.transform.parent);
             Assert.True(hit.activeSelf);
             Assert.Contains(hit.GetComponent<StarInGame>(), GameController.instance.Stars);
-            Hoop(-1);
+            hoop = Hoop(0);
+            for (int i = 0; i < 1000; i++) hoop.OnInit();
             Assert.Equal(2, InUse("Star").Count);
         }
 
@@ -266,9 +268,7 @@ namespace Game.Tests
             Assert.True(particle.isPlaying);
             Run(0.6f);
             Assert.False(particle.isPlaying);
-            Get<Button>("Canvas/MenuPanel/TapMode").OnPointerClick(null);
-            Tap("Canvas/MenuPanel/DragMode");
-            Assert.True(S.Object("Canvas/MenuPanel/DragMode/BestScore").activeSelf);
+            Tap("Canvas/MenuPanel/TapMode");
             Assert.Equal("End", Get<Animator>("Canvas/MenuPanel/BallPreview").CurrentState);
             Assert.False(Active("Canvas/MenuPanel"));
             Assert.Equal(GameState.PLAYING, Main.instance.GameState);

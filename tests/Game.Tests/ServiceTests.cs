@@ -95,7 +95,9 @@ namespace Game.Tests
             Assert.Single(MobileAds.Log, l => l.StartsWith("RewardBasedVideo shown"));
             Assert.False(Get<Image>(Over + "WatchVideo").enabled);
             Assert.False(Active(Over + "WatchVideo/Label"));
-            Assert.True(PlayerPrefs.HasKey("KEY_TIME_VIDEO"));
+            WaitForAds();
+            Get<GameOver>("Canvas/GameOver").Show(new GameOver.Data { score = "3", bestScore = "40" }, false);
+            Assert.False(Get<Image>(Over + "WatchVideo").enabled);
         }
 
         [Fact]
@@ -294,12 +296,15 @@ namespace Game.Tests
             Assert.Equal(new[] { "shown", "paused", "resumed", "dismissed" }, listener.Calls);
             screen.Resume(true);
             Assert.True(Active(path));
+            Run(0.5f);
             screen.Pause(true);
             Assert.False(Active(path));
             screen.Show(null, true);
             Assert.True(Active(path));
+            Run(0.5f);
             screen.Dismiss(true);
             Assert.False(Active(path));
+            Assert.Equal(new[] { "resumed", "paused", "shown", "dismissed" }, listener.Calls.GetRange(4, 4));
         }
     }
 }

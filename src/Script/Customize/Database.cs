@@ -268,8 +268,7 @@ namespace Script.Customize
                 return;
             }
 
-            // The checks below use the total from earlier calls; this call's score is added only
-            // at the end.
+            totalScoreMissionBall4 += score;
             if(totalScoreMissionBall4 >= listMissionBallData[3].currentScore)
             {
                 listMissionBallData[3].currentScore = totalScoreMissionBall4;
@@ -299,7 +298,6 @@ namespace Script.Customize
             }
 
             // Persisted on every call, even when no ball opens.
-            totalScoreMissionBall4 += score;
             PlayerPrefs.SetInt(KEY_MISSION_BALL_4, totalScoreMissionBall4);
             PlayerPrefs.Save();
         }
