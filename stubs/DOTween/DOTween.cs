@@ -11,14 +11,9 @@ namespace DG.Tweening
     public enum Ease
     {
         Unset,
-        Linear,
-        InQuad,
         OutQuad,
-        InOutQuad,
         InCubic,
-        OutCubic,
-        InOutCubic,
-        OutBack
+        OutCubic
     }
 
     public abstract class Tween
@@ -116,11 +111,6 @@ namespace DG.Tweening
             return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static int DOKill(this Transform target)
-        {
-            return DOTween.KillTarget(target);
-        }
-
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
             return DOTween.Add(new Tweener<Color>(target, () => target.color, c => target.color = c, LerpColor, endValue, duration));
@@ -200,20 +190,6 @@ namespace DG.Tweening
             return t;
         }
 
-        internal static int KillTarget(object target)
-        {
-            int count = 0;
-            foreach (Tween t in tweens)
-            {
-                if (!t.killed && ReferenceEquals(t.target, target))
-                {
-                    t.killed = true;
-                    count++;
-                }
-            }
-            return count;
-        }
-
         internal static void Tick(float deltaTime)
         {
             // Tweens created during this tick (e.g. in OnComplete) start at the next one.
@@ -262,14 +238,9 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return t * (2f - t);
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: { float u = t - 1f; return u * u * u + 1f; }
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
-                case Ease.OutBack: { const float s = 1.70158f; float u = t - 1f; return u * u * ((s + 1f) * u + s) + 1f; }
                 default: return t * (2f - t);
             }
         }

@@ -19,17 +19,6 @@ namespace Retrofit
         public string Value { get; private set; }
     }
 
-    [AttributeUsage(AttributeTargets.Parameter)]
-    public class PathAttribute : Attribute
-    {
-        public PathAttribute(string value)
-        {
-            Value = value;
-        }
-
-        public string Value { get; private set; }
-    }
-
     public class RetrofitAdapter
     {
         private readonly string endpoint;
@@ -84,8 +73,7 @@ namespace Retrofit
             ParameterInfo[] parameters = method.GetParameters();
             for (int i = 0; i < parameters.Length; i++)
             {
-                PathAttribute named = parameters[i].GetCustomAttribute<PathAttribute>();
-                string name = named != null ? named.Value : parameters[i].Name;
+                string name = parameters[i].Name;
                 string value = Uri.EscapeDataString(args[i] == null ? "" : args[i].ToString());
                 path = path.Replace("{" + name + "}", value);
             }

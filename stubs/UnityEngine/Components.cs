@@ -20,7 +20,6 @@ namespace UnityEngine
     public class SpriteRenderer : Behaviour
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Camera : Behaviour
@@ -50,9 +49,7 @@ namespace UnityEngine
         // HOST: an animation event of a state's clip, as the clip would carry it.
         public void AddEvent(string state, float time, string method) => clipEvents.Add(new ClipEvent { state = state, time = time, method = method });
 
-        public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
-        public void Play(string stateName, int layer, float normalizedTime)
+        public void Play(string stateName)
         {
             state = stateName;
             stateTime = 0;
@@ -84,14 +81,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
         bool playing;
         // HOST read: the name of every clip played, in order.
         public readonly List<string> played = new List<string>();
 
         public bool isPlaying => playing;
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             string clipName = clip ? clip.name : "(none)";
@@ -117,13 +112,12 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position;
-            public Vector3 velocity;
         }
 
         public struct MainModule
         {
             internal ParticleSystem system;
-            public int maxParticles { get { return system.maxParticles; } set { system.maxParticles = value; } }
+            public int maxParticles { get { return system.maxParticles; } }
         }
 
         [SerializeField] int maxParticles = 20;
@@ -132,7 +126,6 @@ namespace UnityEngine
 
         public MainModule main => new MainModule { system = this };
         public bool isPlaying => playing;
-        public int particleCount => particles.Count;
 
         // A burst of maxParticles at the system's place.
         public void Play()
@@ -159,24 +152,21 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     // No physics simulation: forces only change the velocity.
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public float mass = 1f;
 
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
     }
 
     public class Collider2D : Behaviour { }
 
     public class Collision2D
     {
-        public GameObject gameObject { get; set; }
         public Collider2D collider { get; set; }
     }
 }

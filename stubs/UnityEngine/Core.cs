@@ -11,26 +11,20 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double timeD, unscaledD;
+        internal static double timeD;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float time => (float)timeD;
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("[Error] " + message);
-        public static void LogError(object message, Object context) => LogError(message);
     }
 
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxEditor, Android, IPhonePlayer }
+    public enum RuntimePlatform { OSXEditor, Android }
 
     public static class Application
     {
@@ -75,7 +69,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -122,7 +116,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { lock (gate) return S.strings.TryGetValue(key, out var v) ? v : defaultValue; }
         public static bool HasKey(string key) { lock (gate) return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (gate) Remove(key); }
-        public static void DeleteAll() { lock (gate) store = new Store(); }
         public static void Save() { lock (gate) File.WriteAllText(filePath, JsonConvert.SerializeObject(S, Formatting.Indented)); }
     }
 

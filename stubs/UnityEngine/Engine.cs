@@ -25,10 +25,8 @@ namespace UnityEngine
         public static void Step(float deltaTime = 1f / 60f)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.timeD += Time.deltaTime;
-            Time.unscaledD += deltaTime;
 
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour mb && mb.awoken && !mb.started && mb.isActiveAndEnabled)
@@ -41,7 +39,6 @@ namespace UnityEngine
             coroutines.RemoveAll(co => co.done);
             foreach (var c in components.ToArray())
                 if (c is Behaviour b && !(c is MonoBehaviour) && b.isActiveAndEnabled) Guard(() => b.Tick(Time.deltaTime));
-            Each("LateUpdate");
 
             foreach (var p in pendingDestroy.ToArray())
                 if (p.Value <= Time.timeD)
@@ -72,8 +69,8 @@ namespace UnityEngine
             pendingDestroy.Clear();
             Exceptions.Clear();
             Time.timeScale = 1;
-            Time.deltaTime = Time.unscaledDeltaTime = 0;
-            Time.timeD = Time.unscaledD = 0;
+            Time.deltaTime = 0;
+            Time.timeD = 0;
             Time.frameCount = 0;
             Input.mousePosition = Vector3.zero;
             Screen.width = 1080;
@@ -205,7 +202,6 @@ namespace UnityEngine
         {
             co.lastFrame = Time.frameCount;
             co.resumeAt = -1;
-            co.waitFor = null;
             try
             {
                 if (!co.routine.MoveNext()) { co.done = true; return; }
@@ -216,12 +212,7 @@ namespace UnityEngine
                 Report(e);
                 return;
             }
-            switch (co.routine.Current)
-            {
-                case WaitForSeconds w: co.resumeAt = Time.timeD + w.seconds; break;
-                case Coroutine other: co.waitFor = other; break;
-                case IEnumerator nested: co.waitFor = co.owner.StartCoroutine(nested); break;
-            }
+            if (co.routine.Current is WaitForSeconds w) co.resumeAt = Time.timeD + w.seconds;
         }
 
         static void Resume(Coroutine co)
@@ -229,7 +220,6 @@ namespace UnityEngine
             if (co.done) return;
             if (!Object.Alive(co.owner) || !co.owner.gameObject.activeInHierarchy) { co.done = true; return; }
             if (co.lastFrame == Time.frameCount) return;
-            if (co.waitFor != null && !co.waitFor.done) return;
             if (co.resumeAt >= 0 && Time.timeD < co.resumeAt - 1e-6) return;
             Advance(co);
         }
@@ -239,13 +229,6 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
-            if (original is ScriptableObject so)
-            {
-                var copy = ScriptableObject.CreateInstance(so.GetType());
-                JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(so), copy);
-                copy.name = so.name + "(Clone)";
-                return copy;
-            }
             var source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
@@ -281,7 +264,7 @@ namespace UnityEngine
 
         static GameObject Build(GameObject source, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var go = new GameObject(source.name, source.transform is RectTransform, source.activeSelf) { layer = source.layer, tag = source.tag };
+            var go = new GameObject(source.name, source.transform is RectTransform, source.activeSelf) { layer = source.layer };
             go.transform.CopyPose(source.transform);
             Attach(go.transform, parent);
             map[source] = go;

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Image : Graphic
@@ -56,7 +55,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> calls = new List<Delegate>();
-        public void RemoveAllListeners() => calls.Clear();
 
         // A copy whose listeners point into the Instantiate'd hierarchy where they pointed into the original.
         internal UnityEventBase Remapped(Dictionary<object, object> map)
@@ -70,7 +68,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 }
@@ -94,7 +91,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
     }
 
     public class EventSystem : MonoBehaviour
