@@ -135,6 +135,9 @@ public class AdMobAds
                 break;
         }
             
+        // A banner loaded before is taken down first, so it can't stay on screen out of reach.
+        RemoveBanner();
+
         // Create a banner with the requested size and position.
         bannerView = new BannerView(adNetwork.banner, adSize, adPosition);
 
@@ -221,8 +224,8 @@ public class AdMobAds
         }
         else
         {
-            // The InterstitialAd and its handlers are set up once, so later calls reuse it and
-            // never subscribe the handlers twice, which would fire each callback more than once.
+            // An InterstitialAd is used once: it and its handlers are set up here, reused by later
+            // calls until it is shown, and built anew after its close clears the flag.
             if (!isInitLoadInterstitial)
             {
                 // Initialize an InterstitialAd.
@@ -290,6 +293,9 @@ public class AdMobAds
     public void HandleOnAdClosedInterstitial(object sender, EventArgs args)
     {
         DEBUG.Log(TAG, "HandleAdClosedInterstitial event received");
+
+        // A shown interstitial can't load again, so the next load makes a new one.
+        isInitLoadInterstitial = false;
 
         if (onAdMob != null)
         {
@@ -471,6 +477,14 @@ public class AdMobAds
     public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)
     {
         DEBUG.Log(TAG, "HandleRewardBasedVideoLeftApplication event received");
+    }
+
+    /// <summary>
+    /// Whether a Reward Based Video is loaded and can be shown
+    /// </summary>
+    public bool IsVideoLoaded()
+    {
+        return rewardBasedVideo != null && rewardBasedVideo.IsLoaded();
     }
 
     /// <summary>

@@ -163,11 +163,17 @@ public class FreeGiftManager : MonoBehaviour, IOVideoManageAdsGame
     }
 
     /// <summary>
-    /// The claim time is saved before the countdown starts, so a restart keeps the wait. The star
-    /// animation starts from the old total before UpdateStar adds the reward.
+    /// A video without reward counts as failed. The claim time is saved before the countdown
+    /// starts, so a restart keeps the wait. The star animation starts from the old total before
+    /// UpdateStar adds the reward.
     /// </summary>
     public void OnShowVideoCompleted(bool isReward)
     {
+        if (!isReward)
+        {
+            OnShowVideoFailed();
+            return;
+        }
         Time.timeScale = 1;
         SaveFreeGift();
         RunIdleAnim();
@@ -180,5 +186,7 @@ public class FreeGiftManager : MonoBehaviour, IOVideoManageAdsGame
     public void OnShowVideoFailed()
     {
         Time.timeScale = 1;
+        // The gift is still due, so it can be claimed again.
+        freegiftButton.interactable = true;
     }
 }

@@ -81,6 +81,12 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
 
     private void Awake()
     {
+        // The scene loaded again brings a second copy: the first one stays in charge.
+        if (created)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
         instance = this;
         DEBUG.Init(text, isDebug);
         dictionaryAdNetwork = new System.Collections.Generic.Dictionary<string, MyLibs.AdNetwork>();
@@ -109,7 +115,12 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
         gameID = "unexpected_platform";
 #endif
 
-        adMobAds = new AdMobAds(this, appID, dictionaryAdNetwork[ListAdNetwork.ADMOB], this);
+        // A config without AdMob leaves adMobAds null; the other networks are still set up.
+        MyLibs.AdNetwork adMobNetwork;
+        if (dictionaryAdNetwork.TryGetValue(ListAdNetwork.ADMOB, out adMobNetwork))
+        {
+            adMobAds = new AdMobAds(this, appID, adMobNetwork, this);
+        }
         unityAds = new UnityAds(this, gameID, this, timeOutLoadVideoUnity);
     }
 
@@ -173,6 +184,7 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
         else
         {
             DEBUG.LogError(string.Empty);
+            return;
         }
 
         messageDebug = "HandleData: List AdNetwork";
@@ -364,21 +376,20 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
         string interstitial = priorityInterstitial[indexInterstitial];
         if (interstitial.Length > 0)
         {
-            if (interstitial.Equals(ListAdNetwork.ADMOB))
+            if (interstitial.Equals(ListAdNetwork.ADMOB) && adMobAds != null)
             {
                 adMobAds.ShowInterstitial();
+                return;
             }
             else if (interstitial.Equals(ListAdNetwork.FACEBOOK))
             {
 
             }
         }
-        else
+        // Nothing is shown here (no network, or one not handled), so the game goes on at once.
+        if (callBackInterstitialCompleted != null)
         {
-            if (callBackInterstitialCompleted != null)
-            {
-                callBackInterstitialCompleted.Invoke();
-            }
+            callBackInterstitialCompleted.Invoke();
         }
     }
 
@@ -453,7 +464,8 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
             }
             return;
         }
-        if (indexVideo >= adNetworks.Length)
+        // Past either list, or no loaded video on a handled network: the listener hears a failure.
+        if (!IsVideoReady())
         {
             DEBUG.LogError(TAG, "ShowVideo : Failed");
             if (_videoManageAdsGame != null)
@@ -506,21 +518,22 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
         string video = priorityVideo[indexVideo];
         if (video.Length > 0)
         {
+            // Ready only when the network has a video loaded; Facebook is not handled here.
             if (video.Equals(ListAdNetwork.ADMOB))
             {
-               return true;
+               return adMobAds != null && adMobAds.IsVideoLoaded();
             }
             else if (video.Equals(ListAdNetwork.FACEBOOK))
             {
-                return true;
+                return false;
             }
             else if (video.Equals(ListAdNetwork.UNITY))
             {
-                return true;
+                return unityAds.IsVideoReady(UnityAds.PLACEMENT_ID_REWARDED_VIDEO);
             }
             else if (video.Equals(ListAdNetwork.FACEBOOK))
             {
-                return true;
+                return false;
             }
         }
         return false;
@@ -663,6 +676,11 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
 
     public void UnityVideoSkiped()
     {
+        // A skipped video ends without reward; the listener still hears that it is over.
+        if (_videoManageAdsGame != null)
+        {
+            _videoManageAdsGame.OnShowVideoCompleted(false);
+        }
     }
 
     /// <summary>

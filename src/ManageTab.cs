@@ -33,6 +33,10 @@ public class ManageTab : MonoBehaviour
 		if (this.tab != tab)
 		{
 			SoundManager.instance.Play_Button_Click();
+			// Slides still running from the last switch stop here, so a late slide-out can't hide
+			// the panel that comes back.
+			tabBall.transform.DOKill();
+			tabTheme.transform.DOKill();
 			switch (tab)
 			{
 			case TAB.BALL:

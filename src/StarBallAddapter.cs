@@ -79,6 +79,8 @@ public class StarBallAddapter : MonoBehaviour, IOnItemGrid
 				{
 					ManageCustomize.instance.itemBallSelected = itemStarBall.BgBall;
 					itemStarBall.BgBall.sprite = ManageCustomize.instance.spriteBgBallOn;
+					Database.instance.indexCurrentBallActive = itemStarBall.IndexMapWithCurrentBallData;
+					Database.instance.SaveIndexCurrentBallActive();
 					return;
 				}
 				if (itemStarBall.BgBall == ManageCustomize.instance.itemBallSelected)

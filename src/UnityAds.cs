@@ -43,10 +43,10 @@ public class UnityAds
 
             Advertisement.Initialize(gameId, true);
 
-            // No ready event is awaited. After timeOutLoadVideoUnity seconds readiness is checked
-            // once, and a placement still not ready counts as a load failure. The coroutine runs
-            // on ManageAdsGame because this class is not a MonoBehaviour.
-            manageAdsGame.StartCoroutine(DelayForSeconds(timeOutLoadVideoUnity, HandlStartAfterDelay));
+            // No ready event is awaited. After timeOutLoadVideoUnity seconds the readiness of this
+            // placement is checked once, and a placement still not ready counts as a load failure.
+            // The coroutine runs on ManageAdsGame because this class is not a MonoBehaviour.
+            manageAdsGame.StartCoroutine(DelayForSeconds(timeOutLoadVideoUnity, timeDelay => HandlStartAfterDelay(timeDelay, placementId)));
         }
         else
         {
@@ -56,6 +56,14 @@ public class UnityAds
                 onUnityAds.UnityVideoLoadFailed();
             }
         }
+    }
+
+    /*
+     * Whether a video of this placement can be shown
+    */
+    public bool IsVideoReady(string placementId)
+    {
+        return Advertisement.IsReady(placementId);
     }
 
     /*
@@ -115,11 +123,10 @@ public class UnityAds
         startAfterDelay.Invoke(timeDelay);
     }
 
-    public void HandlStartAfterDelay(int timeDelay)
+    public void HandlStartAfterDelay(int timeDelay, string placementId)
     {
         DEBUG.Log("HandlStartAfterDelay timeDelay = " + timeDelay);
-        // This always checks the rewarded placement, whatever placementId LoadVideo was given.
-        if (Advertisement.IsReady(PLACEMENT_ID_REWARDED_VIDEO))
+        if (Advertisement.IsReady(placementId))
         {
             if (onUnityAds != null)
             {

@@ -70,6 +70,8 @@ public class VideoBallAddapter : MonoBehaviour, IOnItemGrid
 				{
 					ManageCustomize.instance.itemBallSelected = itemVideoBall.BgBall;
 					itemVideoBall.BgBall.sprite = ManageCustomize.instance.spriteBgBallOn;
+					Database.instance.indexCurrentBallActive = itemVideoBall.IndexMapWithCurrentBallData;
+					Database.instance.SaveIndexCurrentBallActive();
 					return;
 				}
 				if (itemVideoBall.BgBall == ManageCustomize.instance.itemBallSelected)

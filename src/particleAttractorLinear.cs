@@ -32,11 +32,11 @@ public class particleAttractorLinear : MonoBehaviour
             m_Particles = new ParticleSystem.Particle[ps.main.maxParticles];
             numParticlesAlive = ps.GetParticles(m_Particles);
 
-            float step = speed * Time.deltaTime; // calculate distance to move
+            // calculate distance to move; at most 1, so a long frame stops on the target instead of
+            // overshooting it (speed 5 at deltaTime 0.25)
+            float step = Mathf.Min(speed * Time.deltaTime, 1f);
             for (int i = 0; i < numParticlesAlive; i++)
             {
-                // A step above 1 overshoots past the target instead of stopping on it, for example
-                // speed 5 at deltaTime 0.25.
                 m_Particles[i].position = Vector3.LerpUnclamped(m_Particles[i].position, target.position, step);
             }
             ps.SetParticles(m_Particles, numParticlesAlive);

@@ -111,6 +111,11 @@ namespace DG.Tweening
             return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
         }
 
+        public static int DOKill(this Transform target)
+        {
+            return DOTween.KillTarget(target);
+        }
+
         public static Tweener DOColor(this Image target, Color endValue, float duration)
         {
             return DOTween.Add(new Tweener<Color>(target, () => target.color, c => target.color = c, LerpColor, endValue, duration));
@@ -188,6 +193,20 @@ namespace DG.Tweening
             }
             tweens.Add(t);
             return t;
+        }
+
+        internal static int KillTarget(object target)
+        {
+            int count = 0;
+            foreach (Tween t in tweens)
+            {
+                if (!t.killed && ReferenceEquals(t.target, target))
+                {
+                    t.killed = true;
+                    count++;
+                }
+            }
+            return count;
         }
 
         internal static void Tick(float deltaTime)

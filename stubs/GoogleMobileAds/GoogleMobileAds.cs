@@ -130,6 +130,7 @@ namespace GoogleMobileAds.Api
     {
         private readonly string adUnitId;
         private bool loaded;
+        private bool shown;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -144,6 +145,13 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            // One use only: once shown, this object loads nothing more; a new InterstitialAd is needed.
+            if (shown)
+            {
+                MobileAds.Record("Interstitial load failed: already shown " + adUnitId);
+                if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Ad already shown" });
+                return;
+            }
             // Set before the events: a handler may look at IsLoaded or load again.
             loaded = !string.IsNullOrEmpty(adUnitId);
             MobileAds.Load("Interstitial", adUnitId, this, OnAdLoaded, OnAdFailedToLoad);
@@ -159,6 +167,7 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             // Used up before the close handler, which commonly loads the next one.
             loaded = false;
+            shown = true;
             MobileAds.Record("Interstitial shown " + adUnitId);
             if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
