@@ -34,12 +34,16 @@ namespace Game.Tests
         [Fact]
         public void StarBallIsChosenSavedAndChosenAgainClosesTheScreen()
         {
+            PlayerPrefs.SetInt("KEY_INDEX_CURRENT_BALL", 24);
             OpenCustomize(0);
             Assert.Equal(15, S.Object(Tab + "StarBalls").transform.childCount);
             TapItem("StarBalls", 0);
             Assert.Equal(0, PlayerPrefs.GetInt("KEY_INDEX_CURRENT_BALL"));
+            TapItem("StarBalls", 1);
+            Assert.Equal(1, PlayerPrefs.GetInt("KEY_INDEX_CURRENT_BALL"));
+            Assert.Equal("bg_ball_off", Item("StarBalls", 0).GetComponent<Image>().sprite.name);
             Assert.True(Active("Canvas/HUD/Customize"));
-            TapItem("StarBalls", 0);
+            TapItem("StarBalls", 1);
             Assert.False(Active("Canvas/HUD/Customize"));
         }
 
@@ -64,6 +68,7 @@ namespace Game.Tests
         [Fact]
         public void LockedMissionBallShowsItsMissionAndIsBoughtForItsPrice()
         {
+            PlayerPrefs.SetInt("KEY_INDEX_CURRENT_BALL", 24);
             OpenCustomize(300);
             Assert.Equal("0/500", Item("MissionBalls", 3).Find("Text").GetComponent<Text>().text);
             TapItem("MissionBalls", 0);
@@ -93,6 +98,7 @@ namespace Game.Tests
         [Fact]
         public void VideoBallOpensAfterItsTargetOfRewardedVideos()
         {
+            PlayerPrefs.SetInt("KEY_INDEX_CURRENT_BALL", 25);
             OpenCustomize(0);
             WaitForAds();
             TapItem("VideoBalls", 0);
@@ -105,6 +111,8 @@ namespace Game.Tests
             Assert.False(Active("Canvas/HUD/PopupUnlockVideo"));
             Assert.False(Locked("VideoBalls", 0));
             Assert.StartsWith("{\"listVideoBallData\":[{\"isOpen\":true,\"currentVideo\":2", PlayerPrefs.GetString("KEY_VIDEO_BALL"));
+            TapItem("VideoBalls", 0);
+            Assert.Equal(24, PlayerPrefs.GetInt("KEY_INDEX_CURRENT_BALL"));
         }
 
         [Fact]
@@ -124,6 +132,11 @@ namespace Game.Tests
             Assert.False(Active("Canvas/HUD/Customize/TabTheme"));
             Assert.Equal(1080f, S.Object("Canvas/HUD/Customize/TabTheme").transform.localPosition.x, 1);
             Assert.Equal("tab_on", Get<Image>("Canvas/HUD/Customize/TabBallButton").sprite.name);
+            Get<Button>("Canvas/HUD/Customize/TabThemeButton").OnPointerClick(null);
+            Run(0.1f);
+            Tap("Canvas/HUD/Customize/TabBallButton");
+            Assert.True(Active("Canvas/HUD/Customize/TabBall"));
+            Assert.Equal(0f, S.Object("Canvas/HUD/Customize/TabBall").transform.localPosition.x, 1);
         }
 
         [Fact]
@@ -200,6 +213,10 @@ namespace Game.Tests
             Run(5f);
             Assert.True(Get<Button>(Gift).interactable);
             Assert.False(Active(Gift + "/Time"));
+            ManageAdsGame.instance.SetVideoManageAdsGame(FreeGiftManager.instance);
+            ManageAdsGame.instance.AdMobVideoFinished(false);
+            Assert.Equal(0, GameController.instance.Star);
+            Assert.True(Get<Button>(Gift).interactable);
             Get<Button>(Gift).OnPointerClick(null);
             Run(0.25f);
             Assert.InRange(int.Parse(TextOf("Canvas/TopBanner/StarMenu")), 1, 49);

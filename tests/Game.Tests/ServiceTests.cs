@@ -155,8 +155,34 @@ namespace Game.Tests
             Assert.Equal(new[] { "failed", "completed True" }, listener.Calls);
             int closed = 0;
             ads.ShowInterstitial(() => closed++);
+            ads.ShowInterstitial(() => closed++);
+            Assert.Equal(2, closed);
+            Assert.Equal(2, MobileAds.Log.Count(l => l == "Interstitial shown admob-interstitial-test"));
+            UnityEngine.Object.Instantiate(S.Object("ManageAdsGame"));
+            Assert.Same(ads, ManageAdsGame.instance);
+        }
+
+        [Fact]
+        public void AConfigWithoutAdMobSetsUpUnityAndWhatCantShowCallsBack()
+        {
+            S = Example.Scene.Build(Server.EndPoint);
+            Application.identifier = Example.Scene.Identifier + ".noadmob";
+            var ads = S.Get<ManageAdsGame>("ManageAdsGame");
+            ads.UNITY_GAME_ID_ANDROID = "";
+            S.Root.SetActive(true);
+            var listener = new Recorder();
+            ads.SetVideoManageAdsGame(listener);
+            WaitFor(() => Advertisement.Log.Contains("Initialize  (test mode)"));
+            Assert.Empty(MobileAds.Log);
+            Assert.False(ads.IsVideoReady());
+            ads.ShowVideo();
+            int closed = 0;
+            ads.ShowInterstitial(() => closed++);
             Assert.Equal(1, closed);
-            Assert.Contains("Interstitial shown admob-interstitial-test", MobileAds.Log);
+            Run(ads.timeOutLoadVideoUnity + 0.5f);
+            ads.ShowVideo();
+            ads.UnityVideoSkiped();
+            Assert.Equal(new[] { "failed", "failed", "completed False" }, listener.Calls);
         }
 
         [Fact]
