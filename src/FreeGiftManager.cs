@@ -144,6 +144,8 @@ public class FreeGiftManager : MonoBehaviour, IOVideoManageAdsGame
 
     public void OnFreeGiftClick()
     {
+        // Off before the video, as a failed one may answer at once and turn it back on.
+        freegiftButton.interactable = false;
         if (isFreeGift)
         {
             // The game is paused while the video plays; both video callbacks set timeScale back to
@@ -152,7 +154,6 @@ public class FreeGiftManager : MonoBehaviour, IOVideoManageAdsGame
             ManageAdsGame.instance.SetVideoManageAdsGame(this);
             ManageAdsGame.instance.ShowVideo();
         }
-        freegiftButton.interactable = false;
     }
 
 

@@ -148,11 +148,14 @@ public class ItemChallenge : MonoBehaviour, IOVideoManageAdsGame
 	}
 
 	/// <summary>
-	/// Called after a rewarded video; the reward flag is not checked, so any completion resets this
-	/// challenge.
+	/// Called after a video; only a rewarded one resets this challenge.
 	/// </summary>
 	public void OnShowVideoCompleted(bool isReward)
 	{
+		if (!isReward)
+		{
+			return;
+		}
 		Database.instance.ResetChallengeData(index);
 		if (index == 0)
 		{

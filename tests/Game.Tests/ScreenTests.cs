@@ -161,6 +161,9 @@ namespace Game.Tests
             Assert.Equal("20", TextOf(Rows + "Row2/Star"));
             Tap(Rows + "Row1");
             Assert.False(Active("Canvas/HUD/PopupMessageChallenge"));
+            ManageAdsGame.instance.SetVideoManageAdsGame(Get<ItemChallenge>(Rows + "Row1"));
+            ManageAdsGame.instance.AdMobVideoFinished(false);
+            Assert.Equal("3/3", TextOf(Rows + "Row1/Progress"));
             Tap(Rows + "Row1/Refresh");
             Assert.Equal("0/3", TextOf(Rows + "Row1/Progress"));
             Assert.False(Active(Rows + "Row1/Refresh"));
