@@ -1,4 +1,4 @@
-// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): a plain ad service where a non-empty unit id loads and a shown ad runs through its events at once.
+// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): a plain ad service where a non-empty unit id loads and a shown ad runs through its events at once; an InterstitialAd is used once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
