@@ -12,7 +12,7 @@ using Script.Popup;
 /// </summary>
 public class FreeGiftManager : MonoBehaviour, IOVideoManageAdsGame
 {
-    private const string FreeGitKey = "FreeGift";
+    private const string FreeGiftKey = "FreeGift";
     private const string LoopAnim = "Loop";
     private const string IdleAnim = "Idle";
     private const string TweenID = "FreeGiftTweenID";
@@ -76,19 +76,19 @@ public class FreeGiftManager : MonoBehaviour, IOVideoManageAdsGame
     public void RunShowAnim()
     {
         DateTime currentTime = DateTime.Now;
-        long temp = 0;
+        long lastClaim = 0;
         // The first show stores now as the claim time, so a new player waits the full period.
-        if (PlayerPrefs.HasKey(FreeGitKey))
+        if (PlayerPrefs.HasKey(FreeGiftKey))
         {
-            temp = Convert.ToInt64(PlayerPrefs.GetString(FreeGitKey));
+            lastClaim = Convert.ToInt64(PlayerPrefs.GetString(FreeGiftKey));
         }
         else
         {
 
             SaveFreeGift();
-            temp = Convert.ToInt64(PlayerPrefs.GetString(FreeGitKey));
+            lastClaim = Convert.ToInt64(PlayerPrefs.GetString(FreeGiftKey));
         }
-        int second = (int)(currentTime - DateTime.FromBinary(temp)).TotalSeconds;
+        int second = (int)(currentTime - DateTime.FromBinary(lastClaim)).TotalSeconds;
         if (second >= GameConfig.Instance.TimeToGetFreeGift)
         {
             freegiftButton.interactable = true;
@@ -110,18 +110,18 @@ public class FreeGiftManager : MonoBehaviour, IOVideoManageAdsGame
         {
             originAnchoredPosition = freegiftButton.GetComponent<RectTransform>().anchoredPosition;
             currentTime = DateTime.Now;
-            temp = 0;
-            if (PlayerPrefs.HasKey(FreeGitKey))
+            lastClaim = 0;
+            if (PlayerPrefs.HasKey(FreeGiftKey))
             {
-                temp = Convert.ToInt64(PlayerPrefs.GetString(FreeGitKey));
+                lastClaim = Convert.ToInt64(PlayerPrefs.GetString(FreeGiftKey));
             }
             else
             {
 
                 SaveFreeGift();
-                temp = Convert.ToInt64(PlayerPrefs.GetString(FreeGitKey));
+                lastClaim = Convert.ToInt64(PlayerPrefs.GetString(FreeGiftKey));
             }
-            second = (int)(currentTime - DateTime.FromBinary(temp)).TotalSeconds;
+            second = (int)(currentTime - DateTime.FromBinary(lastClaim)).TotalSeconds;
             if (second >= GameConfig.Instance.TimeToGetFreeGift)
             {
                 freegiftButton.interactable = true;
@@ -159,7 +159,7 @@ public class FreeGiftManager : MonoBehaviour, IOVideoManageAdsGame
 
     public void SaveFreeGift()
     {
-        PlayerPrefs.SetString(FreeGitKey, DateTime.Now.ToBinary().ToString());
+        PlayerPrefs.SetString(FreeGiftKey, DateTime.Now.ToBinary().ToString());
         PlayerPrefs.Save();
     }
 

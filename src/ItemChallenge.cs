@@ -178,7 +178,7 @@ public class ItemChallenge : MonoBehaviour, IOVideoManageAdsGame
 	{
 		if (index == 0)
 		{
-			UpdateInfoDialyActive();
+			UpdateInfoDailyActive();
 			return;
 		}
 		int currentProcess = Database.instance.itemChallengesDatas[index].currentProcess;
@@ -222,7 +222,7 @@ public class ItemChallenge : MonoBehaviour, IOVideoManageAdsGame
 		}
 	}
 
-	private void UpdateInfoDialyActive()
+	private void UpdateInfoDailyActive()
 	{
 		// Once every challenge ball is open, the daily row is hidden for good.
 		if (Database.instance.IsOpenAllChallengeBall())
@@ -231,7 +231,7 @@ public class ItemChallenge : MonoBehaviour, IOVideoManageAdsGame
 			return;
 		}
 		isChallengeDailyActiveCompleted = PlayerPrefs.GetInt("KEY_CHALLENGE_DAILY_ACTIVE_COMPLETED", 0);
-		DEBUG.Log("DAILY_ACTIVE ", "UpdateInfoDialyActive isChallengeDailyActiveCompleted = " + isChallengeDailyActiveCompleted);
+		DEBUG.Log("DAILY_ACTIVE ", "UpdateInfoDailyActive isChallengeDailyActiveCompleted = " + isChallengeDailyActiveCompleted);
 		if (isChallengeDailyActiveCompleted == 1)
 		{
 			DateTime now = DateTime.Now;

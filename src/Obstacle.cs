@@ -75,10 +75,10 @@ public class Obstacle : MonoBehaviour
         }
         // Integer Range gives 0 to 99, so a starPercent of 100 or more always spawns a star, and 0
         // never does.
-        float rd = UnityEngine.Random.Range(0, 100);
-        if (rd < GameConfig.Instance.starPercent)
+        float roll = UnityEngine.Random.Range(0, 100);
+        if (roll < GameConfig.Instance.starPercent)
         {
-            rd = UnityEngine.Random.Range(0, 100);
+            roll = UnityEngine.Random.Range(0, 100);
             // The star is parented to the hoop so it moves with it.
             star = ObjectPoolManager.instance._Pool["Star"].SpawnLocal(starObj, starPos.localPosition, Quaternion.identity, transform);
             GameController.instance.Stars.Add(star.GetComponent<StarInGame>());
@@ -165,8 +165,8 @@ public class Obstacle : MonoBehaviour
     public void RunAimScale(float scale)
     {
         // Adds at most maxScale to the net height; scale 3 with maxScale 1 adds 1.
-        float a = Mathf.Min(scale, maxScale);
-        Vector3 newScale = new Vector3(netObj.transform.localScale.x, netObj.transform.localScale.y + a, netObj.transform.localScale.z);
+        float growth = Mathf.Min(scale, maxScale);
+        Vector3 newScale = new Vector3(netObj.transform.localScale.x, netObj.transform.localScale.y + growth, netObj.transform.localScale.z);
         netObj.transform.localScale = newScale;
     }
 

@@ -104,65 +104,65 @@ public class PoolOptions
         // Prewarms count instances, inactive and parented to the pool's transform.
         for (int i = 0; i < count; i++)
         {
-            GameObject a = MonoBehaviour.Instantiate(prefab, Vector3.zero, Quaternion.identity);
-            a.name = prefab.name;
-            a.transform.parent = _Container;
-            inactive.Add(a);
-            a.SetActive(false);
+            GameObject item = MonoBehaviour.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            item.name = prefab.name;
+            item.transform.parent = _Container;
+            inactive.Add(item);
+            item.SetActive(false);
         }
     }
 
     public GameObject Active(Vector3 pos, Quaternion ros)
     {
-        GameObject a;
+        GameObject item;
         // With no free object the pool grows by one new instance.
         if (inactive.Count == 0)
         {
-            a = MonoBehaviour.Instantiate(prefab, pos, ros);
-            a.name = prefab.name;
-            a.transform.parent = _Container;
-            a.SetActive(true);
-            active.Add(a);
+            item = MonoBehaviour.Instantiate(prefab, pos, ros);
+            item.name = prefab.name;
+            item.transform.parent = _Container;
+            item.SetActive(true);
+            active.Add(item);
         }
         else
         {
             // The oldest free object is reused first; with inactive [A, B], A is taken and B is
             // next.
-            a = inactive[0];
-            a.transform.position = pos;
-            a.transform.rotation = ros;
-            a.SetActive(true);
+            item = inactive[0];
+            item.transform.position = pos;
+            item.transform.rotation = ros;
+            item.SetActive(true);
             inactive.RemoveAt(0);
-            active.Add(a);
+            active.Add(item);
         }
-        return a;
+        return item;
     }
     public GameObject ActiveLocal(Vector3 localPos, Quaternion localRos, Transform parent)
     {
-        GameObject a;
+        GameObject item;
         if (inactive.Count == 0)
         {
-            a = MonoBehaviour.Instantiate(prefab);
-            a.name = prefab.name;
+            item = MonoBehaviour.Instantiate(prefab);
+            item.name = prefab.name;
             // Parent is set before the local position and rotation, so those values are relative
             // to parent.
-            a.transform.parent = parent;
-            a.transform.localPosition = localPos;
-            a.transform.localRotation = localRos;
-            a.SetActive(true);
-            active.Add(a);
+            item.transform.parent = parent;
+            item.transform.localPosition = localPos;
+            item.transform.localRotation = localRos;
+            item.SetActive(true);
+            active.Add(item);
         }
         else
         {
-            a = inactive[0];
-            a.transform.parent = parent;
-            a.transform.localPosition = localPos;
-            a.transform.localRotation = localRos;
-            a.SetActive(true);
+            item = inactive[0];
+            item.transform.parent = parent;
+            item.transform.localPosition = localPos;
+            item.transform.localRotation = localRos;
+            item.SetActive(true);
             inactive.RemoveAt(0);
-            active.Add(a);
+            active.Add(item);
         }
-        return a;
+        return item;
     }
 
     public void Deactive(GameObject obj)

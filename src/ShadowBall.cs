@@ -18,9 +18,9 @@ public class ShadowBall : MonoBehaviour
         originScale = transform.localScale;
     }
 
-    public void ApplyShadow(Transform transform)
+    public void ApplyShadow(Transform ballTransform)
     {
-        IEApplyShadowRun = IEApplyShadow(transform);
+        IEApplyShadowRun = IEApplyShadow(ballTransform);
         StartCoroutine(IEApplyShadowRun);
     }
     public void StopShadow()

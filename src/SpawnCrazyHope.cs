@@ -58,10 +58,10 @@ public class SpawnCrazyHope : Spawner
         Vector3 posOld;
         // Float Range includes both ends, so the offset is 0 to runTimeRandY above the template
         // basket.
-        float rd = UnityEngine.Random.Range(0, runTimeRandY);
+        float offsetY = UnityEngine.Random.Range(0, runTimeRandY);
         if (Main.instance.JumpKind == JumpKind.Left)
         {
-            pos = new Vector3(crazyHopeBasketLeft.transform.position.x, crazyHopeBasketLeft.transform.position.y + rd, crazyHopeBasketLeft.transform.position.z);
+            pos = new Vector3(crazyHopeBasketLeft.transform.position.x, crazyHopeBasketLeft.transform.position.y + offsetY, crazyHopeBasketLeft.transform.position.z);
             // The basket is spawned 2 units further out on its own side, and the target pos is
             // handed to RunStartAnim.
             posOld = new Vector3(pos.x - 2f, pos.y, pos.z);
@@ -69,7 +69,7 @@ public class SpawnCrazyHope : Spawner
         }
         else
         {
-            pos = new Vector3(crazyHopeBasketRight.transform.position.x, crazyHopeBasketRight.transform.position.y + rd, crazyHopeBasketRight.transform.position.z);
+            pos = new Vector3(crazyHopeBasketRight.transform.position.x, crazyHopeBasketRight.transform.position.y + offsetY, crazyHopeBasketRight.transform.position.z);
             posOld = new Vector3(pos.x + 2f, pos.y, pos.z);
             obj = ObjectPoolManager.instance._Pool["Basket"].Spawn(crazyHopeBasketRight, posOld, crazyHopeBasketRight.transform.rotation);
         }
@@ -77,10 +77,10 @@ public class SpawnCrazyHope : Spawner
         // the same object. Its tween is killed first so it stops driving the object once pooled.
         if (objBaskets.Count > 0)
         {
-            IBasketAnim dt = objBaskets[objBaskets.Count - 1].GetComponent<IBasketAnim>();
-            if (dt != null)
+            IBasketAnim oldBasket = objBaskets[objBaskets.Count - 1].GetComponent<IBasketAnim>();
+            if (oldBasket != null)
             {
-                dt.KillAnim();
+                oldBasket.KillAnim();
             }
             ObjectPoolManager.instance._Pool["Basket"].DeSpawn(objBaskets[objBaskets.Count - 1]);
             objBaskets.RemoveAt(objBaskets.Count - 1);
@@ -97,10 +97,10 @@ public class SpawnCrazyHope : Spawner
     public override void SpawnBall()
     {
         GameObject obj = ObjectPoolManager.instance._Pool["Ball"].Spawn(defaultBall, defaultBall.transform.position, Quaternion.identity);
-        DefaultBall df = obj.GetComponent<DefaultBall>();
-        if(df!=null)
+        DefaultBall ball = obj.GetComponent<DefaultBall>();
+        if(ball!=null)
         {
-            df.OnStartGame();
+            ball.OnStartGame();
         }
         // Same order as baskets: the new ball is spawned before the previous one is returned.
         if (objBalls.Count > 0)

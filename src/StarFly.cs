@@ -10,7 +10,7 @@ public class StarFly : MonoBehaviour
         transform.localScale = Vector3.one;
     }
 
-    public void FlyFly(CallBack callback)
+    public void Fly(CallBack callback)
     {
         var endPos = Main.instance.starInGamePos.position;
         // Zero z scale is fine for a flat UI sprite; the pulse runs first, and the move only

@@ -46,7 +46,7 @@ public class UnityAds
             // No ready event is awaited. After timeOutLoadVideoUnity seconds the readiness of this
             // placement is checked once, and a placement still not ready counts as a load failure.
             // The coroutine runs on ManageAdsGame because this class is not a MonoBehaviour.
-            manageAdsGame.StartCoroutine(DelayForSeconds(timeOutLoadVideoUnity, timeDelay => HandlStartAfterDelay(timeDelay, placementId)));
+            manageAdsGame.StartCoroutine(DelayForSeconds(timeOutLoadVideoUnity, timeDelay => HandleStartAfterDelay(timeDelay, placementId)));
         }
         else
         {
@@ -123,9 +123,9 @@ public class UnityAds
         startAfterDelay.Invoke(timeDelay);
     }
 
-    public void HandlStartAfterDelay(int timeDelay, string placementId)
+    public void HandleStartAfterDelay(int timeDelay, string placementId)
     {
-        DEBUG.Log("HandlStartAfterDelay timeDelay = " + timeDelay);
+        DEBUG.Log("HandleStartAfterDelay timeDelay = " + timeDelay);
         if (Advertisement.IsReady(placementId))
         {
             if (onUnityAds != null)

@@ -307,7 +307,7 @@ namespace Game.Tests
             Load();
             var star = Spawn("StarFly", Vector3.zero);
             int called = 0;
-            star.GetComponent<StarFly>().FlyFly(() => called++);
+            star.GetComponent<StarFly>().Fly(() => called++);
             Run(0.5f);
             Assert.Equal(0, called);
             Run(0.3f);

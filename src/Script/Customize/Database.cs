@@ -397,13 +397,13 @@ namespace Script.Customize
         public void CheckDailyActive()
         {
             string oldDate = PlayerPrefs.GetString(KEY_CHALLENGES_DAILY_ACTIVE, string.Empty);
-            // The invariant culture keeps '/' as the separator, which PaserStringToDateTime splits
+            // The invariant culture keeps '/' as the separator, which ParseStringToDateTime splits
             // on.
             string currentDate = DateTime.Now.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
             DEBUG.Log("CheckDailyActive", "oldDate = " + oldDate);
             DEBUG.Log("CheckDailyActive", "currentDate = " + currentDate);
-            DateTime oldTime = PaserStringToDateTime(oldDate);
-            DateTime currentTime = PaserStringToDateTime(currentDate);
+            DateTime oldTime = ParseStringToDateTime(oldDate);
+            DateTime currentTime = ParseStringToDateTime(currentDate);
 
             int result = DateTime.Compare(oldTime, currentTime);
 
@@ -448,7 +448,7 @@ namespace Script.Customize
         /// Expects "yyyy/MM/dd". Any other shape throws from Split indexing, Int32.Parse or the
         /// DateTime constructor.
         /// </summary>
-        public DateTime PaserStringToDateTime(string s)
+        public DateTime ParseStringToDateTime(string s)
         {
             string[] date = s.Split('/');
 
