@@ -11,7 +11,7 @@ public class FullScreenSprite : MonoBehaviour
 
     private void Start()
     {
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         float scaleHeight = screenRatio / targetAspect;
         // A wider screen shrinks the size and a narrower one grows it; a 1080x2400 screen gives a
         // ratio of 0.45 and a scale of 0.8, so the size grows 1.25x.

@@ -64,8 +64,7 @@ public class GameOver : IFrame, MyLibs.IOVideoManageAdsGame
     {
         base.Show(data, animated);
         // Callers must pass a GameOver.Data; any other type throws an InvalidCastException here.
-        Data _data = (Data)data;
-        UpdateUI(_data);
+        UpdateUI((Data)data);
     }
 
     public void OnTapToRePlay()

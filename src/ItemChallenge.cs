@@ -196,17 +196,17 @@ public class ItemChallenge : MonoBehaviour, IOVideoManageAdsGame
 			isClickItem = true;
 		}
 		// A total of zero gives NaN or infinity here.
-		float fillAmount = (float)currentProcess / (float)totalProcess;
+		float fillAmount = (float)currentProcess / totalProcess;
 		Progessbar.DOFillAmount(fillAmount, 1f);
 		int levelCount = Database.instance.itemChallengesDatas[index].itemLevelChallengesDatas.Length;
 		// Progress past the last level shows the last level's star reward.
 		if (currentProcess < levelCount)
 		{
-			TxtStar.text = string.Concat(Database.instance.itemChallengesDatas[index].itemLevelChallengesDatas[currentProcess].resultStar, string.Empty);
+			TxtStar.text = Database.instance.itemChallengesDatas[index].itemLevelChallengesDatas[currentProcess].resultStar.ToString();
 		}
 		else
 		{
-			TxtStar.text = string.Concat(Database.instance.itemChallengesDatas[index].itemLevelChallengesDatas[levelCount - 1].resultStar, string.Empty);
+			TxtStar.text = Database.instance.itemChallengesDatas[index].itemLevelChallengesDatas[levelCount - 1].resultStar.ToString();
 		}
 	}
 
@@ -215,7 +215,7 @@ public class ItemChallenge : MonoBehaviour, IOVideoManageAdsGame
 		if (isClickItem)
 		{
 			SoundManager.instance.Play_Button_Click();
-			MyTween.AninButtonClickScaleUpToDown(base.gameObject, delegate
+			MyTween.AninButtonClickScaleUpToDown(gameObject, delegate
 			{
 				HUD.instance.ShowPopupMessageChallenge(index);
 			});
@@ -227,32 +227,32 @@ public class ItemChallenge : MonoBehaviour, IOVideoManageAdsGame
 		// Once every challenge ball is open, the daily row is hidden for good.
 		if (Database.instance.IsOpenAllChallengeBall())
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			return;
 		}
-		isChallengeDailyActiveCompleted = PlayerPrefs.GetInt("KEY_CHALLENGE_DAILY_ACTIVE_COMPLETED", 0);
-		DEBUG.Log("DAILY_ACTIVE ", "UpdateInfoDailyActive isChallengeDailyActiveCompleted = " + isChallengeDailyActiveCompleted);
+		isChallengeDailyActiveCompleted = PlayerPrefs.GetInt(KEY_CHALLENGE_DAILY_ACTIVE_COMPLETED, 0);
+		DEBUG.Log(TAG, "UpdateInfoDailyActive isChallengeDailyActiveCompleted = " + isChallengeDailyActiveCompleted);
 		if (isChallengeDailyActiveCompleted == 1)
 		{
 			DateTime now = DateTime.Now;
 			long timeStartBinary;
-			if (PlayerPrefs.HasKey("KEY_SAVE_TIME_START"))
+			if (PlayerPrefs.HasKey(KEY_SAVE_TIME_START))
 			{
-				timeStartBinary = Convert.ToInt64(PlayerPrefs.GetString("KEY_SAVE_TIME_START"));
+				timeStartBinary = Convert.ToInt64(PlayerPrefs.GetString(KEY_SAVE_TIME_START));
 			}
 			else
 			{
 				// With no saved start, the countdown starts now and is saved; it is read back so
 				// both paths parse the same text.
-				PlayerPrefs.SetString("KEY_SAVE_TIME_START", DateTime.Now.ToBinary().ToString());
+				PlayerPrefs.SetString(KEY_SAVE_TIME_START, DateTime.Now.ToBinary().ToString());
 				PlayerPrefs.Save();
-				timeStartBinary = Convert.ToInt64(PlayerPrefs.GetString("KEY_SAVE_TIME_START"));
+				timeStartBinary = Convert.ToInt64(PlayerPrefs.GetString(KEY_SAVE_TIME_START));
 			}
 			int elapsedSeconds = (int)(now - DateTime.FromBinary(timeStartBinary)).TotalSeconds;
 			// Remaining seconds = configured wait minus time elapsed; for example 86400 - 3600
 			// gives 82800, shown as 23:00:00.
-			float timeTarget = (float)GameConfig.Instance.TimeToActiveChallengeDaily - elapsedSeconds;
-			DEBUG.Log("DAILY_ACTIVE ", "timeTarget = " + timeTarget);
+			float timeTarget = GameConfig.Instance.TimeToActiveChallengeDaily - elapsedSeconds;
+			DEBUG.Log(TAG, "timeTarget = " + timeTarget);
 			// A new countdown replaces any running one so two never tick at once.
 			if (iEUpdateTimeDailyActive != null)
 			{
@@ -316,8 +316,8 @@ public class ItemChallenge : MonoBehaviour, IOVideoManageAdsGame
 	/// </summary>
 	public static void ResetDailyActive()
 	{
-		PlayerPrefs.SetInt("KEY_CHALLENGE_DAILY_ACTIVE_COMPLETED", 0);
-		PlayerPrefs.DeleteKey("KEY_SAVE_TIME_START");
+		PlayerPrefs.SetInt(KEY_CHALLENGE_DAILY_ACTIVE_COMPLETED, 0);
+		PlayerPrefs.DeleteKey(KEY_SAVE_TIME_START);
 		PlayerPrefs.Save();
 	}
 }

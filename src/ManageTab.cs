@@ -19,13 +19,8 @@ public class ManageTab : MonoBehaviour
 	public Sprite spriteTabDeActive;
 	public VerticalLayoutGroup verticalLayoutGroupBall;
 	public VerticalLayoutGroup verticalLayoutGroupTheme;
-	private TAB tab;
-
-	public ManageTab()
-	{
-		// NONE at start means the first SwitchTab call always runs, whichever tab it asks for.
-		tab = TAB.NONE;
-	}
+	// NONE at start means the first SwitchTab call always runs, whichever tab it asks for.
+	private TAB tab = TAB.NONE;
 
 	private void SwitchTab(TAB tab)
 	{

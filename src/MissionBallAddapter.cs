@@ -21,8 +21,8 @@ public class MissionBallAddapter : MonoBehaviour, IOnItemGrid
 		int indexBall = 15;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = Object.Instantiate(prefab, base.transform);
-			ItemMissionBall itemMissionBall = gameObject.GetComponent<ItemMissionBall>();
+			GameObject item = Instantiate(prefab, transform);
+			ItemMissionBall itemMissionBall = item.GetComponent<ItemMissionBall>();
 			// Row i must match listMissionBallData[i]; the last argument is that data index, used
 			// later when unlocking.
 			itemMissionBall.Init(this, Database.instance.listMissionBallData[i], indexBall, ConfigCurrentBallData.Instance.listCurrentBallData[indexBall], i);
@@ -53,7 +53,7 @@ public class MissionBallAddapter : MonoBehaviour, IOnItemGrid
 		// Counting restarts at 15 and follows child order, which matches creation order from
 		// InitItem.
 		int indexBall = 15;
-		foreach (Transform item in base.transform)
+		foreach (Transform item in transform)
 		{
 			ItemMissionBall itemMissionBall = item.GetComponent<ItemMissionBall>();
 			if (itemMissionBall == null)

@@ -24,8 +24,8 @@ public class StarBallAddapter : MonoBehaviour, IOnItemGrid
 		int indexBall = 0;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(prefab, base.transform);
-			ItemStarBall itemStarBall = gameObject.GetComponent<ItemStarBall>();
+			GameObject item = Instantiate(prefab, transform);
+			ItemStarBall itemStarBall = item.GetComponent<ItemStarBall>();
 			itemStarBall.Init(this, Database.instance.listStarBallData[i], indexBall, ConfigCurrentBallData.Instance.listCurrentBallData[indexBall], i);
 			if (Database.instance.listStarBallData[i].isOpen)
 			{
@@ -48,7 +48,7 @@ public class StarBallAddapter : MonoBehaviour, IOnItemGrid
 		}
 		// Child order must match creation order for indexBall to line up with the shared list.
 		int indexBall = 0;
-		foreach (Transform item in base.transform)
+		foreach (Transform item in transform)
 		{
 			ItemStarBall itemStarBall = item.GetComponent<ItemStarBall>();
 			itemStarBall.BgBall.sprite = ManageCustomize.instance.spriteBgBallOff;

@@ -27,7 +27,7 @@ public class ThemeAdapter : MonoBehaviour
 	{
 		for (int i = 0; i < numberToCreate; i++)
 		{
-			Object.Instantiate(prefab, base.transform);
+			Instantiate(prefab, transform);
 		}
 	}
 }

@@ -22,8 +22,8 @@ public class VideoBallAddapter : MonoBehaviour, IOnItemGrid
 		int indexBall = 24;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = Object.Instantiate(prefab, base.transform);
-			ItemVideoBall itemVideoBall = gameObject.GetComponent<ItemVideoBall>();
+			GameObject item = Instantiate(prefab, transform);
+			ItemVideoBall itemVideoBall = item.GetComponent<ItemVideoBall>();
 			itemVideoBall.Init(this, Database.instance.listVideoBallData[i], indexBall, ConfigCurrentBallData.Instance.listCurrentBallData[indexBall], i);
 			if (itemVideoBall.videoBallData.isOpen)
 			{
@@ -41,7 +41,7 @@ public class VideoBallAddapter : MonoBehaviour, IOnItemGrid
 		}
 		// Child order must match creation order for indexBall to line up with the shared list.
 		int indexBall = 24;
-		foreach (Transform item in base.transform)
+		foreach (Transform item in transform)
 		{
 			ItemVideoBall itemVideoBall = item.GetComponent<ItemVideoBall>();
 			itemVideoBall.BgBall.sprite = ManageCustomize.instance.spriteBgBallOff;

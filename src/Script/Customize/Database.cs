@@ -457,9 +457,7 @@ namespace Script.Customize
             int day = Int32.Parse(date[2]);
 
             // Time is zero, so Compare only sees the calendar date.
-            DateTime dateTime = new DateTime(year, month, day, 0,0,0);
-
-            return dateTime;
+            return new DateTime(year, month, day, 0,0,0);
         }
 
         //---------STAR BALL
