@@ -16,7 +16,7 @@ public class HUD : MonoBehaviour, IOVideoManageAdsGame
     [Header("Customize tab slide points")]
     public Transform pointStartLeft;
     public Transform pointEnd;
-    public Transform pointStar;
+    public Transform pointStartRight;
 
     [Header("Customize")]
     [SerializeField] private GameObject customize;

@@ -46,7 +46,7 @@ public class ManageTab : MonoBehaviour
 				tabTheme.transform.DOMoveX(HUD.instance.pointEnd.position.x, 0f);
 				// The outgoing panel is deactivated only after its slide ends, so it stays visible
 				// while moving out.
-				tabTheme.transform.DOMoveX(HUD.instance.pointStar.position.x, 0.2f).OnComplete(HideTabThemeComplete);
+				tabTheme.transform.DOMoveX(HUD.instance.pointStartRight.position.x, 0.2f).OnComplete(HideTabThemeComplete);
 				break;
 			case TAB.THEME:
 				imageTabBall.sprite = spriteTabDeActive;
@@ -55,7 +55,7 @@ public class ManageTab : MonoBehaviour
 				tabBall.transform.DOMoveX(HUD.instance.pointEnd.position.x, 0f);
 				tabBall.transform.DOMoveX(HUD.instance.pointStartLeft.position.x, 0.2f).OnComplete(HideTabBallComplete);
 				tabTheme.SetActive(true);
-				tabTheme.transform.DOMoveX(HUD.instance.pointStar.position.x, 0f);
+				tabTheme.transform.DOMoveX(HUD.instance.pointStartRight.position.x, 0f);
 				tabTheme.transform.DOMoveX(HUD.instance.pointEnd.position.x, 0.2f);
 				break;
 			case TAB.NONE:
