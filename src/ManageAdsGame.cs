@@ -475,32 +475,15 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
             return;
         }
 
+        // Past the guard the network is AdMob or Unity, the only ones IsVideoReady can answer true for.
         string video = priorityVideo[indexVideo];
-        if (video.Length > 0)
+        if (video.Equals(ListAdNetwork.ADMOB))
         {
-            if (video.Equals(ListAdNetwork.ADMOB))
-            {
-                adMobAds.ShowVideo();
-            }
-            else if (video.Equals(ListAdNetwork.FACEBOOK))
-            {
-
-            }
-            else if (video.Equals(ListAdNetwork.UNITY))
-            {
-                unityAds.ShowVideo(UnityAds.PLACEMENT_ID_REWARDED_VIDEO);
-            }
-            else if (video.Equals(ListAdNetwork.FACEBOOK))
-            {
-
-            }
+            adMobAds.ShowVideo();
         }
-        else
+        else if (video.Equals(ListAdNetwork.UNITY))
         {
-            if (_videoManageAdsGame != null)
-            {
-                _videoManageAdsGame.OnShowVideoFailed();
-            }
+            unityAds.ShowVideo(UnityAds.PLACEMENT_ID_REWARDED_VIDEO);
         }
     }
 
@@ -518,22 +501,14 @@ public class ManageAdsGame : MonoBehaviour, IOnAdMobAds, IOnUnityAds
         string video = priorityVideo[indexVideo];
         if (video.Length > 0)
         {
-            // Ready only when the network has a video loaded; Facebook is not handled here.
+            // Ready only when the network has a video loaded; Facebook and others are not handled here.
             if (video.Equals(ListAdNetwork.ADMOB))
             {
                return adMobAds != null && adMobAds.IsVideoLoaded();
             }
-            else if (video.Equals(ListAdNetwork.FACEBOOK))
-            {
-                return false;
-            }
             else if (video.Equals(ListAdNetwork.UNITY))
             {
                 return unityAds.IsVideoReady(UnityAds.PLACEMENT_ID_REWARDED_VIDEO);
-            }
-            else if (video.Equals(ListAdNetwork.FACEBOOK))
-            {
-                return false;
             }
         }
         return false;
