@@ -84,16 +84,6 @@ public class MissionBallAddapter : MonoBehaviour, IOnItemGrid
 			if (itemMissionBall.missionBallData.isOpen)
 			{
 				SoundManager.instance.Play_Ev_Shop_Select();
-				// With nothing selected yet, the first tap highlights this ball and saves it as the
-				// active one.
-				if (ManageCustomize.instance.itemBallSelected == null)
-				{
-					ManageCustomize.instance.itemBallSelected = itemMissionBall.BgBall;
-					itemMissionBall.BgBall.sprite = ManageCustomize.instance.spriteBgBallOn;
-					Database.instance.indexCurrentBallActive = itemMissionBall.IndexMapWithCurrentBallData;
-					Database.instance.SaveIndexCurrentBallActive();
-					return;
-				}
 				// Tapping the already selected ball closes the customise screen instead of
 				// reselecting it.
 				if (itemMissionBall.BgBall == ManageCustomize.instance.itemBallSelected)

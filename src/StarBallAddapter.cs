@@ -75,14 +75,6 @@ public class StarBallAddapter : MonoBehaviour, IOnItemGrid
 			if (Database.instance.listStarBallData[itemStarBall.Index].isOpen)
 			{
 				SoundManager.instance.Play_Ev_Shop_Select();
-				if (ManageCustomize.instance.itemBallSelected == null)
-				{
-					ManageCustomize.instance.itemBallSelected = itemStarBall.BgBall;
-					itemStarBall.BgBall.sprite = ManageCustomize.instance.spriteBgBallOn;
-					Database.instance.indexCurrentBallActive = itemStarBall.IndexMapWithCurrentBallData;
-					Database.instance.SaveIndexCurrentBallActive();
-					return;
-				}
 				if (itemStarBall.BgBall == ManageCustomize.instance.itemBallSelected)
 				{
 					HUD.instance.HideCustomize();

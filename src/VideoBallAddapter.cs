@@ -66,14 +66,6 @@ public class VideoBallAddapter : MonoBehaviour, IOnItemGrid
 			if (itemVideoBall.videoBallData.isOpen)
 			{
 				SoundManager.instance.Play_Ev_Shop_Select();
-				if (ManageCustomize.instance.itemBallSelected == null)
-				{
-					ManageCustomize.instance.itemBallSelected = itemVideoBall.BgBall;
-					itemVideoBall.BgBall.sprite = ManageCustomize.instance.spriteBgBallOn;
-					Database.instance.indexCurrentBallActive = itemVideoBall.IndexMapWithCurrentBallData;
-					Database.instance.SaveIndexCurrentBallActive();
-					return;
-				}
 				if (itemVideoBall.BgBall == ManageCustomize.instance.itemBallSelected)
 				{
 					HUD.instance.HideCustomize();
